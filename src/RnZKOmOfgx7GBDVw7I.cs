@@ -2,8 +2,6 @@ using Autofac;
 using Autofac.Features.Metadata;
 using JSrvbBBWh42pf2SZYf;
 using Ralvelix.Auto.Contract;
-using Ralvelix.Auto.Contract.Data;
-using Ralvelix.Auto.Contract.Extend;
 using Ralvelix.Auto.Framework.LogManager;
 using LicenseKeys;
 using LogHelpers;
@@ -15,12 +13,12 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
-namespace rNkIDQTeThnZmOfgx7
+namespace Plugins.Composition
 {
     [LicenseProvider(typeof(LicenseKeyProvider))]
     internal class PluginContainer : PluginBase
     {
-        private IContainer container = null;
+        private Autofac.IContainer container = null;
         private ContainerBuilder builder = null;
         private Dictionary<string, string> assemblyMap = null;
         private static CustomLog logger = null;

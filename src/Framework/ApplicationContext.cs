@@ -204,7 +204,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public int RemoveConnection(string name)
         {
-            return m_databaseObject.RemoveConnection(name);
+            return m_databaseObject.CloseConnectInfo(name);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using LicenseKeys;
 using log4net;
-using log4net.Appender;
 
 namespace Ralvelix.Auto.Framework.LogManager
 {

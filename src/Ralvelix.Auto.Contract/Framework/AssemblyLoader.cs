@@ -17,6 +17,8 @@ namespace Plugins.Loaders.Context
     [LicenseProvider(typeof(LicenseKeys.LicenseKeyProvider))]
     internal class ContextPluginLoader : ComponentRegistry
     {
+        internal ContextPluginLoader() : base("Drivers") { }
+
         /// <summary>
         /// 载入模块程序集并注册契约。
         /// </summary>
@@ -82,6 +84,7 @@ namespace Plugins.Loaders.Wcf
     [LicenseProvider(typeof(LicenseKeys.LicenseKeyProvider))]
     internal class WcfPluginLoader : ComponentRegistry
     {
+        internal WcfPluginLoader() : base("Modules") { }
 
 
         /// <summary>
@@ -123,7 +126,7 @@ namespace Plugins.Loaders.Wcf
             if (registrar != null)
             {
                 registrar.RegisterSelfAndInterfaces(typeof(IAutoRegister));
-                registrar.Register(typeof(IMessageHandler), moduleName);
+                registrar.RegisterKeyedWithPrefix(typeof(IMessageHandler), moduleName);
                 registrar.RegisterKeyedImplementations(typeof(IWCFContractAutoRegister));
                 registrar.RegisterKeyedByInterface(moduleName, typeof(ITest));
                 registrar.RegisterImplementations(typeof(IMessageDispatcher), true);

@@ -12,7 +12,7 @@ using Ralvelix.Auto.Contract.Configuration;
 using Ralvelix.Auto.Framework.LogManager;
 using XmlConfigHelpers;
 using Plugins.Watching;
-using rNkIDQTeThnZmOfgx7;
+using Plugins.Composition;
 namespace HsmsConfigLoading
 {
 	class HsmsConfigLoader
