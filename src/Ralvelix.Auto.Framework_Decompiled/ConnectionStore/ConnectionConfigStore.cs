@@ -6,6 +6,7 @@ using Ralvelix.Auto.Contract;
 using Ralvelix.Auto.Contract.Configuration;
 using Ralvelix.Auto.Contract.JMS;
 using DbConfigLoading;
+using DbStatementLoaders;
 using EipConfigLoaders;
 using HsmsConfigLoading;
 using JmsConfigLoaders;
@@ -64,7 +65,7 @@ namespace ConnectionStore
                 foreach (ResourceConfig resourceConfig in dbfiles)
                 {
                     XmlDocument dBoc = CreateXmlDocument(resourceConfig.Resource);
-                    XmlNodeList dbstatements = node.SelectNodes("dbstatements/dbstatement");
+                    XmlNodeList dbstatements = dBoc.SelectNodes("dbstatements/dbstatement");
                     foreach (XmlNode dbstatement in dbstatements)
                     {
                         CreateDbStatement(dbstatement);
@@ -244,7 +245,8 @@ namespace ConnectionStore
         }
         private static void CreateDbStatement(XmlNode node)
         {
-
+            DBStatement statement = DbStatementLoader.ReadDbStatement(node, null);
+            DbStatements.Add(statement.Name, statement);
         }
         internal static IList<String> GetConnectionNames(EnumConnectionType type)
         {
