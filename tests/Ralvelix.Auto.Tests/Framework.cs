@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Ralvelix.Auto.Contract;
 using Ralvelix.Auto.Framework;
 using Xunit;
@@ -12,10 +14,16 @@ namespace Ralvelix.Auto.Tests
     /// </summary>
     internal static class Framework
     {
+        /// <summary>
+        /// Where the hot-plug test copies a module while the framework runs.
+        /// </summary>
+        public static readonly string HotModule = Path.Combine(AppContext.BaseDirectory, "Modules", "HotModule.dll");
+
         public static readonly IApplicationContext Context = Start();
 
         private static IApplicationContext Start()
         {
+            File.Delete(HotModule);
             new Startup().Initialization();
             return CommonContexts.ApplicationContext;
         }
@@ -26,6 +34,14 @@ namespace Ralvelix.Auto.Tests
         public static ConnectionConfigure ConfigureOf(IConnectionContext connection)
         {
             return (ConnectionConfigure)connection.GetType().GetProperty("Configure").GetValue(connection);
+        }
+
+        /// <summary>
+        /// The plug-in folder (Drivers or Modules) whose copy of the test plug-in a component came from.
+        /// </summary>
+        public static string FolderOf(object component)
+        {
+            return new FileInfo(component.GetType().Assembly.Location).Directory.Name;
         }
     }
 }
