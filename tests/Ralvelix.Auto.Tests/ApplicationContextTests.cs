@@ -49,6 +49,7 @@ namespace Ralvelix.Auto.Tests
             Assert.Equal("PLC09", added.Name);
             Assert.Equal("127.0.0.9", Framework.ConfigureOf(added).Parameters["RemoteIP"]);
             Assert.Null(context.AddConnection("PLC09", config));
+            Assert.Null(context.AddConnection("EIP09", new EIPConfig { Name = "EIP09" }));
 
             Assert.Equal(1, context.RemoveConnection("PLC09"));
             Assert.Null(context.GetContext("PLC09"));
@@ -87,6 +88,7 @@ namespace Ralvelix.Auto.Tests
             Assert.IsAssignableFrom<IAutoRegister>(context.ResoloveInstance(typeof(IAutoRegister)));
             Assert.Equal("TestHandler", context.ResolveInstanceByKey<IMessageHandler>("TestHandler").GetType().Name);
             Assert.Equal("TestHandler", context.ResolveInstanceByFuzzyKey<IMessageHandler>("module_TestHandler").GetType().Name);
+            Assert.Equal("TestHandler", context.ResolveInstanceByFuzzyKey<IMessageHandler>("elsewhere_TestHandler").GetType().Name);
         }
 
         [Fact]

@@ -140,6 +140,7 @@ namespace Ralvelix.Auto.Tests
             Assert.Equal(AppDomain.CurrentDomain.BaseDirectory + "PlcMap.xml", resource.Resource);
             Assert.Equal("plcmap", resource.Name);
             Assert.Null(ConnectionConfigStore.ResourceListSecondary);
+            Assert.Equal("nodirFcas.xml", Assert.Single(ConnectionConfigStore.ResourceListTertiary).Resource);
 
             DBStatement statement = ConnectionConfigStore.DbStatements["GetLot"];
             Assert.Equal(("LotInfoRequest", "Select", "Lot"), (statement.MessageName, statement.Operation, statement.Entity));
