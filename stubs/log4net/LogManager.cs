@@ -83,8 +83,9 @@ namespace log4net
 
         private void Write(string level, object message, Exception exception)
         {
-            string file = Path.Combine(path, string.Format("{0}_{1:yyyyMMdd}.log", name, DateTime.Now));
-            string line = string.Format(layout, DateTime.Now, level, message, exception == null ? "" : " " + exception) + Environment.NewLine;
+            DateTime now = DateTime.Now;
+            string file = Path.Combine(path, string.Format("{0}_{1:yyyyMMdd}.log", name, now));
+            string line = string.Format(layout, now, level, message, exception == null ? "" : " " + exception) + Environment.NewLine;
             lock (this)
             {
                 File.AppendAllText(file, line);
