@@ -100,6 +100,18 @@ namespace Ralvelix.Auto.Tests
         }
 
         [Fact]
+        public void ReadingALoadedPluginDoesNotReloadIt()
+        {
+            IMessageDispatcher before = context.ResolveMessageDispatcher<IMessageDispatcher>();
+
+            File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Drivers", "Ralvelix.Auto.Tests.PLC.dll"));
+            Thread.Sleep(500);
+
+            // A reload builds a new container, and so a new single instance.
+            Assert.Same(before, context.ResolveMessageDispatcher<IMessageDispatcher>());
+        }
+
+        [Fact]
         public void AModuleCopiedIntoModulesWhileRunningBecomesResolvable()
         {
             Assert.Null(context.ResolveInstanceByKey<IMessageHandler>("hotmodule_testhandler"));

@@ -56,7 +56,7 @@ namespace Plugins.Watching
                 Path = _name,
                 IncludeSubdirectories = true,
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite |
-                    NotifyFilters.LastAccess | NotifyFilters.CreationTime,
+                    NotifyFilters.CreationTime,
             };
             _fileWatcher.Changed += OnCreated;
             _fileWatcher.Created += OnCreated;
