@@ -46,7 +46,7 @@ namespace Ralvelix.Auto.Framework
             PropertyInfo[] pInfos = source.GetType().GetProperties(bindingAttr);
             foreach (PropertyInfo pi in pInfos)
             {
-                if (pi.PropertyType.IsGenericType || pi.PropertyType.IsArray)
+                if (typeof(IList).IsAssignableFrom(pi.PropertyType))
                 {
                     Dictionary<string, object> dicChild = new Dictionary<string, object>();
                     dicObj.Add(pi.Name, dicChild);

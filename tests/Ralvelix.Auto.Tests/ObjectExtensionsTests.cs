@@ -40,5 +40,22 @@ namespace Ralvelix.Auto.Tests
             Assert.Equal(new[] { "0", "1" }, fields.Keys);
             Assert.Equal("LOTID", ((Dictionary<string, object>)fields["1"])["Name"]);
         }
+
+        public class SlotConfig
+        {
+            public int? Slot { get; set; }
+            public Dictionary<string, string> Options { get; set; }
+        }
+
+        [Fact]
+        public void AsDictionaryKeepsNullableAndDictionaryPropertiesAsValues()
+        {
+            var options = new Dictionary<string, string> { { "Mode", "Fast" } };
+            Dictionary<string, object> parameters = null;
+            new SlotConfig { Slot = 3, Options = options }.AsDictionary(ref parameters);
+
+            Assert.Equal(3, parameters["Slot"]);
+            Assert.Same(options, parameters["Options"]);
+        }
     }
 }
