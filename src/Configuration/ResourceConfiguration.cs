@@ -18,8 +18,8 @@ namespace ResourceConfiguration
         {
             ResourceConfig config = new ResourceConfig();
             NameValueCollection settings = XmlConfigReader.ReadAttributesResolved(node, variables);
-            config.Resource = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3554));
-            config.Name = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3574));
+            config.Resource = XmlConfigReader.GetString(settings, StringResources.GetString(3554));
+            config.Name = XmlConfigReader.GetString(settings, StringResources.GetString(3574));
             return config;
         }
 

@@ -18,14 +18,14 @@ namespace WcfConfiguration
         {
             WcfConfig config = new WcfConfig();
             NameValueCollection settings = XmlConfigReader.ReadChildElements(node, variables);
-            config.Name = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(2152));
-            config.ConnectionMode = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(2330));
-            config.HostName = XmlConfigReader.GetStringOrDefault(settings, StringResources.vU45N5Xgrm(3356), StringResources.vU45N5Xgrm(3376));
-            config.HostPort = XmlConfigReader.GetInt32OrDefault(settings, StringResources.vU45N5Xgrm(3398), 10001);
-            config.Binding = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3418));
-            config.Contract = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3436));
-            config.EndpointConfigurationName = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3456));
-            config.ExtensionServicePath = XmlConfigReader.GetString(settings, StringResources.vU45N5Xgrm(3510));
+            config.Name = XmlConfigReader.GetString(settings, StringResources.GetString(2152));
+            config.ConnectionMode = XmlConfigReader.GetString(settings, StringResources.GetString(2330));
+            config.HostName = XmlConfigReader.GetStringOrDefault(settings, StringResources.GetString(3356), StringResources.GetString(3376));
+            config.HostPort = XmlConfigReader.GetInt32OrDefault(settings, StringResources.GetString(3398), 10001);
+            config.Binding = XmlConfigReader.GetString(settings, StringResources.GetString(3418));
+            config.Contract = XmlConfigReader.GetString(settings, StringResources.GetString(3436));
+            config.EndpointConfigurationName = XmlConfigReader.GetString(settings, StringResources.GetString(3456));
+            config.ExtensionServicePath = XmlConfigReader.GetString(settings, StringResources.GetString(3510));
             return config;
         }
 

@@ -110,10 +110,5 @@ namespace ResourceStrings
         {
             return Table[offset];
         }
-
-        public static string vU45N5Xgrm(int offset)
-        {
-            return GetString(offset);
-        }
     }
 }

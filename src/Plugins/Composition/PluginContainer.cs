@@ -386,7 +386,7 @@ namespace Plugins.Composition
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal object BuildKey(Type t)
             {
-                return keyPrefix.ToLower() + StringResources.vU45N5Xgrm(4586) + t.Name.ToLower();
+                return keyPrefix.ToLower() + StringResources.GetString(4586) + t.Name.ToLower();
             }
         }
 
@@ -408,8 +408,8 @@ namespace Plugins.Composition
             {
                 type = t.GetInterfaces()[0];
                 key = t.Name;
-                PluginContainer.logger.Info(string.Format(StringResources.vU45N5Xgrm(6224), key, type.FullName));
-                PluginContainer.logger.Info(string.Format(StringResources.vU45N5Xgrm(6288), t.GetInterfaces()[0].Name.ToLower(), Registration.keyPrefix.ToLower() + StringResources.vU45N5Xgrm(4586) + t.Name.ToLower(), Registration.baseInterface.FullName));
+                PluginContainer.logger.Info(string.Format(StringResources.GetString(6224), key, type.FullName));
+                PluginContainer.logger.Info(string.Format(StringResources.GetString(6288), t.GetInterfaces()[0].Name.ToLower(), Registration.keyPrefix.ToLower() + StringResources.GetString(4586) + t.Name.ToLower(), Registration.baseInterface.FullName));
                 return type;
             }
         }
