@@ -1,4 +1,4 @@
-namespace JSrvbBBWh42pf2SZYf
+namespace Plugins.Composition
 {
     /// <summary>
     /// PluginContainer 的基类

@@ -1,6 +1,5 @@
 using Autofac;
 using Autofac.Features.Metadata;
-using JSrvbBBWh42pf2SZYf;
 using Ralvelix.Auto.Contract;
 using Ralvelix.Auto.Framework.LogManager;
 using LicenseKeys;
@@ -66,77 +65,76 @@ namespace Plugins.Composition
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterImplementations(Type type, bool isDefaultKeyed)
         {
-            PluginContainer.AssignableTypeFilter cRun_Nested = new PluginContainer.AssignableTypeFilter();
-            cRun_Nested.type = type;
+            PluginContainer.AssignableTypeFilter typeFilter = new PluginContainer.AssignableTypeFilter();
+            typeFilter.type = type;
             if (isDefaultKeyed)
             {
                 foreach (var assembly in assemblies)
                 {
                     RegistrationExtensions.Keyed<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.AsImplementedInterfaces<object>(RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                assembly}), cRun_Nested.cachedAssignableFilter ?? (cRun_Nested.cachedAssignableFilter = new Func<Type, bool>(cRun_Nested.IsAssignableToTarget)))).SingleInstance(), PluginContainer.DelegateCache.NameKeySelector ?? (PluginContainer.DelegateCache.NameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.ToLowerName)), cRun_Nested.type);
+                assembly}), typeFilter.cachedAssignableFilter ?? (typeFilter.cachedAssignableFilter = new Func<Type, bool>(typeFilter.IsAssignableToTarget)))).SingleInstance(), PluginContainer.DelegateCache.NameKeySelector ?? (PluginContainer.DelegateCache.NameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.ToLowerName)), typeFilter.type);
                 }
             }
             else
             {
-                foreach (var assembly2 in assemblies)
+                foreach (var assembly in assemblies)
                 {
                     RegistrationExtensions.AsSelf<object>(RegistrationExtensions.AsImplementedInterfaces<object>(RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                 assembly2
-                }), cRun_Nested.cachedInterfaceFilter ?? (cRun_Nested.cachedInterfaceFilter = new Func<Type, bool>(cRun_Nested.MatchesTargetType)))));
+                 assembly
+                }), typeFilter.cachedInterfaceFilter ?? (typeFilter.cachedInterfaceFilter = new Func<Type, bool>(typeFilter.MatchesTargetType)))));
                 }
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterKeyedByInterface(string key, Type baseInterface)
         {
-            PluginContainer.BaseInterfaceFilter f_Nested = new PluginContainer.BaseInterfaceFilter();
-            f_Nested.baseInterface = baseInterface;
-            foreach (var assembly3 in assemblies)
+            PluginContainer.BaseInterfaceFilter interfaceFilter = new PluginContainer.BaseInterfaceFilter();
+            interfaceFilter.baseInterface = baseInterface;
+            foreach (var assembly in assemblies)
             {
-                Type type = f_Nested.baseInterface;
                 RegistrationExtensions.As<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                assembly3}), f_Nested.BaseInterfaceFilter2 ?? (f_Nested.BaseInterfaceFilter2 = new Func<Type, bool>(f_Nested.MatchesBaseInterface))), PluginContainer.DelegateCache.FirstInterfaceSelector ?? (PluginContainer.DelegateCache.FirstInterfaceSelector = new Func<Type, Type>(PluginContainer.DelegateCache.Shared.GetFirstInterface))).Keyed(key.ToLower(), type);
+                assembly}), interfaceFilter.CachedFilter ?? (interfaceFilter.CachedFilter = new Func<Type, bool>(interfaceFilter.MatchesBaseInterface))), PluginContainer.DelegateCache.FirstInterfaceSelector ?? (PluginContainer.DelegateCache.FirstInterfaceSelector = new Func<Type, Type>(PluginContainer.DelegateCache.Shared.GetFirstInterface))).Keyed(key.ToLower(), interfaceFilter.baseInterface);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterKeyedImplementations(Type baseInterface)
         {
-            PluginContainer.InterfaceRegistrationState g_Nested = new PluginContainer.InterfaceRegistrationState();
-            g_Nested.baseInterface = baseInterface;
+            PluginContainer.InterfaceRegistrationState registrationState = new PluginContainer.InterfaceRegistrationState();
+            registrationState.baseInterface = baseInterface;
             foreach (var assembly in assemblies)
             {
-                PluginContainer.ServiceTypeKey h_Nested = new PluginContainer.ServiceTypeKey();
-                h_Nested.type = g_Nested.baseInterface;
-                h_Nested.key = h_Nested.type.Name;
+                PluginContainer.ServiceTypeKey serviceTypeKey = new PluginContainer.ServiceTypeKey();
+                serviceTypeKey.type = registrationState.baseInterface;
+                serviceTypeKey.key = serviceTypeKey.type.Name;
                 RegistrationExtensions.Keyed<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.Keyed<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.As<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>( RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                assembly }), g_Nested.BaseInterfaceFilter ?? (g_Nested.BaseInterfaceFilter = new Func<Type, bool>(g_Nested.IsBaseInterfaceMatch))), new Func<Type, Type>(h_Nested.AssignServiceType)), PluginContainer.DelegateCache.InterfaceKeySelector ?? (PluginContainer.DelegateCache.InterfaceKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetFirstInterfaceLowerName)), g_Nested.baseInterface), PluginContainer.DelegateCache.TypeNameKeySelector ?? (PluginContainer.DelegateCache.TypeNameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetLowerTypeName)), g_Nested.baseInterface);
+                assembly }), registrationState.BaseInterfaceFilter ?? (registrationState.BaseInterfaceFilter = new Func<Type, bool>(registrationState.IsBaseInterfaceMatch))), new Func<Type, Type>(serviceTypeKey.AssignServiceType)), PluginContainer.DelegateCache.InterfaceKeySelector ?? (PluginContainer.DelegateCache.InterfaceKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetFirstInterfaceLowerName)), registrationState.baseInterface), PluginContainer.DelegateCache.TypeNameKeySelector ?? (PluginContainer.DelegateCache.TypeNameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetLowerTypeName)), registrationState.baseInterface);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterKeyedWithPrefix(Type baseInterface, string keyPrefix)
         {
-            PluginContainer.KeyedRegistrationState i_Nested = new PluginContainer.KeyedRegistrationState();
-            i_Nested.baseInterface = baseInterface;
-            i_Nested.keyPrefix = keyPrefix;
+            PluginContainer.KeyedRegistrationState keyedState = new PluginContainer.KeyedRegistrationState();
+            keyedState.baseInterface = baseInterface;
+            keyedState.keyPrefix = keyPrefix;
             foreach (var assembly in assemblies)
             {
-                PluginContainer.KeyedRegistrationItem j_Nested = new PluginContainer.KeyedRegistrationItem();
-                j_Nested.Registration = i_Nested;
-                j_Nested.type = j_Nested.Registration.baseInterface;
-                j_Nested.key = j_Nested.type.Name;
+                PluginContainer.KeyedRegistrationItem keyedItem = new PluginContainer.KeyedRegistrationItem();
+                keyedItem.Registration = keyedState;
+                keyedItem.type = keyedItem.Registration.baseInterface;
+                keyedItem.key = keyedItem.type.Name;
                 RegistrationExtensions.Keyed<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.Keyed<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.As<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>( RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>( RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                assembly}), j_Nested.Registration.AssignableFilter ?? (j_Nested.Registration.AssignableFilter = new Func<Type, bool>(j_Nested.Registration.IsKeyedBaseMatch))), new Func<Type, Type>(j_Nested.AssignAndLog)), PluginContainer.DelegateCache.InterfaceNameKeySelector ?? (PluginContainer.DelegateCache.InterfaceNameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetFirstInterfaceKey)), j_Nested.Registration.baseInterface), j_Nested.Registration.KeyFactory ?? (j_Nested.Registration.KeyFactory = new Func<Type, object>(j_Nested.Registration.BuildKey)), j_Nested.Registration.baseInterface);
+                assembly}), keyedItem.Registration.AssignableFilter ?? (keyedItem.Registration.AssignableFilter = new Func<Type, bool>(keyedItem.Registration.IsKeyedBaseMatch))), new Func<Type, Type>(keyedItem.AssignAndLog)), PluginContainer.DelegateCache.InterfaceNameKeySelector ?? (PluginContainer.DelegateCache.InterfaceNameKeySelector = new Func<Type, object>(PluginContainer.DelegateCache.Shared.GetFirstInterfaceKey)), keyedItem.Registration.baseInterface), keyedItem.Registration.KeyFactory ?? (keyedItem.Registration.KeyFactory = new Func<Type, object>(keyedItem.Registration.BuildKey)), keyedItem.Registration.baseInterface);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterSelfAndInterfaces(Type baseInterface)
         {
-            PluginContainer.AssignableRegistrationState k_Nested = new PluginContainer.AssignableRegistrationState();
-            k_Nested.baseInterface = baseInterface;
+            PluginContainer.AssignableRegistrationState assignableState = new PluginContainer.AssignableRegistrationState();
+            assignableState.baseInterface = baseInterface;
             foreach (var assembly in assemblies)
             {
                 RegistrationExtensions.AsSelf<object>(RegistrationExtensions.AsImplementedInterfaces<object>(RegistrationExtensions.Where<object, Autofac.Features.Scanning.ScanningActivatorData, Autofac.Builder.DynamicRegistrationStyle>(RegistrationExtensions.RegisterAssemblyTypes(builder, new Assembly[]{
-                assembly}), k_Nested.AssignableFilter ?? (k_Nested.AssignableFilter = new Func<Type, bool>(k_Nested.IsBaseAssignable)))));
+                assembly}), assignableState.AssignableFilter ?? (assignableState.AssignableFilter = new Func<Type, bool>(assignableState.IsBaseAssignable)))));
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -308,7 +306,7 @@ namespace Plugins.Composition
         private sealed class BaseInterfaceFilter
         {
             public Type baseInterface;
-            public Func<Type, bool> BaseInterfaceFilter2;
+            public Func<Type, bool> CachedFilter;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             static BaseInterfaceFilter()
