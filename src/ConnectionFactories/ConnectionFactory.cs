@@ -18,28 +18,27 @@ namespace ConnectionFactories
     {
         private readonly ContextPluginLoader container;
 
-        public ConnectionFactory(ContextPluginLoader e)
+        public ConnectionFactory(ContextPluginLoader loader)
         {
-            container = e;
+            container = loader;
         }
 
         /// <summary>
         /// Builds a connection.
         /// </summary>
-        /// <param name="e">Connection config name</param>
-        public IConnectionContext BuildConnection(String e)
+        /// <param name="name">Connection config name</param>
+        public IConnectionContext BuildConnection(String name)
         {
-            var config = ConnectionConfigStore.FindConfig(e) as ConnectionConfig;
-            var config1 = BuildConnection((ConnectionConfig) config);
-            return config1;
+            var config = ConnectionConfigStore.FindConfig(name) as ConnectionConfig;
+            return BuildConnection(config);
         }
 
         private IConnectionContext BuildConnection(ConnectionConfig config)
         {
-            Parameter str = new ResolvedParameter((pi, ctx) => pi.ParameterType == typeof(string),
+            Parameter nameParameter = new ResolvedParameter((pi, ctx) => pi.ParameterType == typeof(string),
                                                   (pi, ctx) => config.Name);
 
-            IConnectionContext conn = this.container.ResolveByName<IConnectionContext>(config.ConnectionType.ToString(), new Parameter[] { str });
+            IConnectionContext conn = this.container.ResolveByName<IConnectionContext>(config.ConnectionType.ToString(), new Parameter[] { nameParameter });
             if (conn == null)
             {
                 String ConnectionName = String.Format("ConnectionName:{0};connectionType:{1}", config.Name, config.ConnectionType);

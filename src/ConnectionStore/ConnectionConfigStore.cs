@@ -24,13 +24,13 @@ namespace ConnectionStore
     {
         public static Dictionary<String, ConnectionConfig> Connections = new Dictionary<String, ConnectionConfig>();
 
-        public static IList<ResourceConfig> ResourceListPrimary;
+        public static IList<ResourceConfig> PlcDriverResources;
 
-        public static IList<ResourceConfig> ResourceListSecondary;
+        public static IList<ResourceConfig> FitcDriverResources;
 
-        public static IList<ResourceConfig> ResourceListTertiary;
+        public static IList<ResourceConfig> FcasDriverResources;
 
-        public static IList<ResourceConfig> ResourceListQuaternary;
+        public static IList<ResourceConfig> FopcDriverResources;
 
         public static IDictionary<string, DBStatement> DbStatements = new Dictionary<string, DBStatement>();
 
@@ -50,10 +50,10 @@ namespace ConnectionStore
             XmlNode aliasnode = node.SelectSingleNode("driveralias");
             CreateDriverAlias(aliasnode);
 
-            ResourceListPrimary = CreateResourceConfigs(node.SelectSingleNode("drivers.plc"));
-            ResourceListSecondary = CreateResourceConfigs(node.SelectSingleNode("drivers.fitc"));
-            ResourceListTertiary = CreateResourceConfigs(node.SelectSingleNode("drivers.fcas"));
-            ResourceListQuaternary = CreateResourceConfigs(node.SelectSingleNode("drivers.fopc"));
+            PlcDriverResources = CreateResourceConfigs(node.SelectSingleNode("drivers.plc"));
+            FitcDriverResources = CreateResourceConfigs(node.SelectSingleNode("drivers.fitc"));
+            FcasDriverResources = CreateResourceConfigs(node.SelectSingleNode("drivers.fcas"));
+            FopcDriverResources = CreateResourceConfigs(node.SelectSingleNode("drivers.fopc"));
 
 
 
@@ -64,8 +64,8 @@ namespace ConnectionStore
             {
                 foreach (ResourceConfig resourceConfig in dbfiles)
                 {
-                    XmlDocument dBoc = CreateXmlDocument(resourceConfig.Resource);
-                    XmlNodeList dbstatements = dBoc.SelectNodes("dbstatements/dbstatement");
+                    XmlDocument dbDoc = CreateXmlDocument(resourceConfig.Resource);
+                    XmlNodeList dbstatements = dbDoc.SelectNodes("dbstatements/dbstatement");
                     foreach (XmlNode dbstatement in dbstatements)
                     {
                         CreateDbStatement(dbstatement);

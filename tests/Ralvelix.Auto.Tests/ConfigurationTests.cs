@@ -136,11 +136,11 @@ namespace Ralvelix.Auto.Tests
         {
             Assert.NotNull(Framework.Context);
             Assert.Equal("PLC", ConnectionConfigStore.driverAlias["plc"]);
-            ResourceConfig resource = Assert.Single(ConnectionConfigStore.ResourceListPrimary);
+            ResourceConfig resource = Assert.Single(ConnectionConfigStore.PlcDriverResources);
             Assert.Equal(AppDomain.CurrentDomain.BaseDirectory + "PlcMap.xml", resource.Resource);
             Assert.Equal("plcmap", resource.Name);
-            Assert.Null(ConnectionConfigStore.ResourceListSecondary);
-            Assert.Equal("nodirFcas.xml", Assert.Single(ConnectionConfigStore.ResourceListTertiary).Resource);
+            Assert.Null(ConnectionConfigStore.FitcDriverResources);
+            Assert.Equal("nodirFcas.xml", Assert.Single(ConnectionConfigStore.FcasDriverResources).Resource);
 
             DBStatement statement = ConnectionConfigStore.DbStatements["GetLot"];
             Assert.Equal(("LotInfoRequest", "Select", "Lot"), (statement.MessageName, statement.Operation, statement.Entity));
