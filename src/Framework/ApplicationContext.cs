@@ -17,14 +17,14 @@ namespace Ralvelix.Auto.Framework
     [LicenseProvider(typeof(LicenseKeyProvider))]
     public class ApplicationContext : IApplicationContext
     {
-        private ConnectionRegistry m_databaseObject;
-        private WcfPluginLoader m_messageDispathcer;
-        private static CustomLog ml;
+        private ConnectionRegistry m_connectionRegistry;
+        private WcfPluginLoader m_moduleLoader;
+        private static CustomLog m_log;
 
         static ApplicationContext()
         {
             LicenseManager.Validate(typeof(ApplicationContext));
-            ml = LogRegistry.GetDefaultLog();
+            m_log = LogRegistry.GetDefaultLog();
         }
 
         public ApplicationContext()
@@ -34,66 +34,66 @@ namespace Ralvelix.Auto.Framework
 
         private void Initialization()
         {
-            ml.Info(ResourceStrings.StringResources.GetString(0));
-            m_databaseObject = new ConnectionRegistry();
-            m_databaseObject.LoadConnections();
+            m_log.Info(ResourceStrings.StringResources.GetString(0));
+            m_connectionRegistry = new ConnectionRegistry();
+            m_connectionRegistry.LoadConnections();
 
-            ml.Info(ResourceStrings.StringResources.GetString(54));
-            m_messageDispathcer = new WcfPluginLoader();
-            m_messageDispathcer.ScanWatchPath();
+            m_log.Info(ResourceStrings.StringResources.GetString(54));
+            m_moduleLoader = new WcfPluginLoader();
+            m_moduleLoader.ScanWatchPath();
 
-            ml.Info(ResourceStrings.StringResources.GetString(120));
+            m_log.Info(ResourceStrings.StringResources.GetString(120));
         }
 
         public IConnectionContext OpenConnection(string name)
         {
-            if (m_databaseObject.GetConnections().ContainsKey(name))
+            if (m_connectionRegistry.GetConnections().ContainsKey(name))
             {
                 try
                 {
-                    IConnectionContext context = m_databaseObject.GetConnections()[name];
+                    IConnectionContext context = m_connectionRegistry.GetConnections()[name];
                     context.Open();
-                    ml.Info(string.Format(ResourceStrings.StringResources.GetString(186), name));
+                    m_log.Info(string.Format(ResourceStrings.StringResources.GetString(186), name));
                     return context;
                 }
                 catch (Exception ex)
                 {
-                    ml.Error(string.Format(ResourceStrings.StringResources.GetString(286), name), ex);
+                    m_log.Error(string.Format(ResourceStrings.StringResources.GetString(286), name), ex);
                     return null;
                 }
             }
 
-            ml.Error(string.Format(ResourceStrings.StringResources.GetString(344), name));
+            m_log.Error(string.Format(ResourceStrings.StringResources.GetString(344), name));
             return null;
         }
 
         public List<IConnectionContext> OpenAllConnectionContext()
         {
-            ml.Info(ResourceStrings.StringResources.GetString(536));
+            m_log.Info(ResourceStrings.StringResources.GetString(536));
             List<IConnectionContext> connectionList = new List<IConnectionContext>();
-            foreach (string key in m_databaseObject.GetConnections().Keys)
+            foreach (string key in m_connectionRegistry.GetConnections().Keys)
             {
                 IConnectionContext cnt = OpenConnection(key);
-                ml.Info(string.Format(ResourceStrings.StringResources.GetString(186), key));
+                m_log.Info(string.Format(ResourceStrings.StringResources.GetString(186), key));
                 if (cnt != null)
                     connectionList.Add(cnt);
             }
-            ml.Info(ResourceStrings.StringResources.GetString(596));
+            m_log.Info(ResourceStrings.StringResources.GetString(596));
             return connectionList;
         }
 
         public IDbContext CreateDBContext()
         {
 
-            ml.Info(ResourceStrings.StringResources.GetString(670));
-            return m_databaseObject.GetDbContext();
+            m_log.Info(ResourceStrings.StringResources.GetString(670));
+            return m_connectionRegistry.GetDbContext();
         }
 
         public IConnectionContext GetContext(string connId)
         {
-            if ((m_databaseObject != null) && m_databaseObject.GetConnections().Count > 0)
+            if ((m_connectionRegistry != null) && m_connectionRegistry.GetConnections().Count > 0)
             {
-                foreach (KeyValuePair<string, IConnectionContext> i in m_databaseObject.GetConnections())
+                foreach (KeyValuePair<string, IConnectionContext> i in m_connectionRegistry.GetConnections())
                 {
                     if (i.Key == connId)
                         return i.Value;
@@ -104,35 +104,34 @@ namespace Ralvelix.Auto.Framework
 
         public T ResolveMessageDispatcher<T>() where T : IMessageDispatcher
         {
-            T m_dispatcher = m_databaseObject.Resolve<T>();
-            if (m_dispatcher == null)
+            T dispatcher = m_connectionRegistry.Resolve<T>();
+            if (dispatcher == null)
             {
-                m_dispatcher = m_messageDispathcer.ResolveFirst<T>(new Parameter[0]);
+                dispatcher = m_moduleLoader.ResolveFirst<T>(new Parameter[0]);
             }
-            return m_dispatcher;
+            return dispatcher;
         }
 
         public T ResolveMessageDispatcher<T>(string key) where T : IMessageDispatcher
         {
-            T m_dispatcher = m_messageDispathcer.ResolveKey<T>(key, new Parameter[0]);
-            return m_dispatcher;
+            return m_moduleLoader.ResolveKey<T>(key, new Parameter[0]);
         }
 
         public T ResolveInstanceByKey<T>(string key)
         {
-            return m_messageDispathcer.ResolveByName<T>(key, new Parameter[0]);
+            return m_moduleLoader.ResolveByName<T>(key, new Parameter[0]);
         }
 
 
         public T ResolveInstance<T>()
         {
-            return m_messageDispathcer.ResolveFirst<T>(new Parameter[0]);
+            return m_moduleLoader.ResolveFirst<T>(new Parameter[0]);
         }
 
 
         public IList<T> ResolveInstanceList<T>()
         {
-            return m_messageDispathcer.ResolveAll<T>(new Parameter[0]);
+            return m_moduleLoader.ResolveAll<T>(new Parameter[0]);
         }
 
         /// <summary>
@@ -142,7 +141,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public object ResoloveInstance(Type type)
         {
-            return m_messageDispathcer.ResolveType(type, new Parameter[0]);
+            return m_moduleLoader.ResolveType(type, new Parameter[0]);
         }
 
         /// <summary>
@@ -152,8 +151,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public T GetWCFClientInstance<T>(string endpointName)
         {
-            T wcfObject = m_databaseObject.Resolve<T>();
-            return wcfObject;
+            return m_connectionRegistry.Resolve<T>();
         }
 
         /// <summary>
@@ -163,8 +161,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public T GetWCFCPublishInstance<T>()
         {
-            T wcfObject = m_databaseObject.Resolve<T>();
-            return wcfObject;
+            return m_connectionRegistry.Resolve<T>();
         }
 
         /// <summary>
@@ -175,9 +172,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public T SubscriberWCFService<T>(string endpointName, T instance)
         {
-            T wcfObject = m_databaseObject.Resolve<T>();
-
-            return wcfObject;
+            return m_connectionRegistry.Resolve<T>();
         }
 
         /// <summary>
@@ -188,7 +183,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public IConnectionContext AddConnection(String name, ConnectionConfig config)
         {
-            int reValue = m_databaseObject.AddConnection(name, config);
+            int reValue = m_connectionRegistry.AddConnection(name, config);
             if (reValue == 1)
             {
                 return GetContext(name);
@@ -204,7 +199,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public int RemoveConnection(string name)
         {
-            return m_databaseObject.CloseConnectInfo(name);
+            return m_connectionRegistry.CloseConnectInfo(name);
         }
 
         /// <summary>
@@ -215,7 +210,7 @@ namespace Ralvelix.Auto.Framework
         /// <returns></returns>
         public T ResolveInstanceByFuzzyKey<T>(string key)
         {
-            return m_messageDispathcer.ResolveByPrefixedName<T>(key, new Parameter[0]);
+            return m_moduleLoader.ResolveByPrefixedName<T>(key, new Parameter[0]);
         }
     }
 }
