@@ -24,11 +24,11 @@ namespace JmsConfigLoaders
 			config.Login = XmlConfigReader.GetString(tmpValues, "Login");
 			config.Passcode = XmlConfigReader.GetString(tmpValues, "Passcode");
 
-			XmlNode topNode1 = node.SelectSingleNode("registeredSubscribeTopics");
+			XmlNode topicsNode = node.SelectSingleNode("registeredSubscribeTopics");
 
-			if (topNode1 != null)
+			if (topicsNode != null)
 			{
-				XmlNodeList xmlTopicNodeList = topNode1.SelectNodes("subscribeTopic");
+				XmlNodeList xmlTopicNodeList = topicsNode.SelectNodes("subscribeTopic");
 
 				foreach (XmlNode topicNode in xmlTopicNodeList)
 				{
@@ -36,32 +36,32 @@ namespace JmsConfigLoaders
 				}
 			}
 
-			XmlNode topNode2 = node.SelectSingleNode("registerdConsumer");
-			if (topNode2 != null)
+			XmlNode consumersNode = node.SelectSingleNode("registerdConsumer");
+			if (consumersNode != null)
 			{
-				XmlNodeList xmlTopicNodeList = topNode2.SelectNodes("consumer");
+				XmlNodeList xmlTopicNodeList = consumersNode.SelectNodes("consumer");
 
 				foreach (XmlNode topicNode in xmlTopicNodeList)
 				{
-					Subscriber sub = CreateSub(topicNode as XmlNode, values);
+					Subscriber sub = CreateSub(topicNode, values);
 
 					config.Subscribers.Add(sub);
 				}
 			}
 
 			XmlNodeList queueNodeList = node.SelectNodes("qpair");
-			foreach (XmlNode qp_node in queueNodeList)
+			foreach (XmlNode queuePairNode in queueNodeList)
 			{
-				QueuePair pair = CreateQP(qp_node as XmlNode, values);
+				QueuePair pair = CreateQP(queuePairNode, values);
 				config.QueuePairs.Add(pair);
 			}
 
 			return config;
 		}
 
-		private static Subscriber CreateSub(XmlNode xmlDoc, NameValueCollection values)
+		private static Subscriber CreateSub(XmlNode node, NameValueCollection values)
 		{
-			NameValueCollection tmpValues = XmlConfigReader.ReadChildElements(xmlDoc, values);
+			NameValueCollection tmpValues = XmlConfigReader.ReadChildElements(node, values);
 
 			Subscriber sub = new Subscriber();
 			sub.Name = XmlConfigReader.GetString(tmpValues, "Name");
@@ -70,17 +70,17 @@ namespace JmsConfigLoaders
 			return sub;
 		}
 
-		private static QueuePair CreateQP(XmlNode xmlDoc, NameValueCollection values)
+		private static QueuePair CreateQP(XmlNode node, NameValueCollection values)
 		{
-			NameValueCollection tmpValues = XmlConfigReader.ReadChildElements(xmlDoc, values);
+			NameValueCollection tmpValues = XmlConfigReader.ReadChildElements(node, values);
 			QueuePair pair = new QueuePair();
-			pair.Name = xmlDoc.Attributes["Name"].Value;
-			pair.IoMode = xmlDoc.Attributes["ioMode"].Value;
-			pair.ExternalService = xmlDoc.Attributes["externalService"].Value;
-			pair.Timeout = (xmlDoc.Attributes["Timeout"] == null) ? 0 : Convert.ToInt32(xmlDoc.Attributes["Timeout"].Value);
-			pair.Type = (xmlDoc.Attributes["type"] == null) ? "" : xmlDoc.Attributes["type"].Value;
+			pair.Name = node.Attributes["Name"].Value;
+			pair.IoMode = node.Attributes["ioMode"].Value;
+			pair.ExternalService = node.Attributes["externalService"].Value;
+			pair.Timeout = (node.Attributes["Timeout"] == null) ? 0 : Convert.ToInt32(node.Attributes["Timeout"].Value);
+			pair.Type = (node.Attributes["type"] == null) ? "" : node.Attributes["type"].Value;
 
-			XmlNodeList queueNodeList = xmlDoc.SelectNodes("queue");
+			XmlNodeList queueNodeList = node.SelectNodes("queue");
 			int i = 0;
 			foreach (XmlNode queueNode in queueNodeList)
 			{

@@ -9,26 +9,26 @@ namespace RvConfigLoaders
 {
     class RvConfigLoader
     {
-        public static RVConfig ReadRvConfig(XmlNode xmlFileSystem, NameValueCollection values)
+        public static RVConfig ReadRvConfig(XmlNode node, NameValueCollection values)
         {
             RVConfig config = new RVConfig();
 
-            NameValueCollection tmpXmlFileSystem = XmlConfigReader.ReadChildElements(xmlFileSystem, values);
+            NameValueCollection tmpValues = XmlConfigReader.ReadChildElements(node, values);
 
             {
-                config.Name = XmlConfigReader.GetString(tmpXmlFileSystem, "Name");
+                config.Name = XmlConfigReader.GetString(tmpValues, "Name");
 
-                config.LogLevel = XmlConfigReader.GetStringOrDefault(tmpXmlFileSystem, "LogLevel", "Debug");
-                config.LogPath = XmlConfigReader.GetString(tmpXmlFileSystem, "LogPath");
+                config.LogLevel = XmlConfigReader.GetStringOrDefault(tmpValues, "LogLevel", "Debug");
+                config.LogPath = XmlConfigReader.GetString(tmpValues, "LogPath");
 
-                config.Service = XmlConfigReader.GetString(tmpXmlFileSystem, "Service");
+                config.Service = XmlConfigReader.GetString(tmpValues, "Service");
 
-                config.Network = XmlConfigReader.GetStringOrDefault(tmpXmlFileSystem, "Network", "TCP");
-                config.Daemon = XmlConfigReader.GetStringOrDefault(tmpXmlFileSystem, "Daemon", "RVD");
-                config.MessageFormat = XmlConfigReader.GetStringOrDefault(tmpXmlFileSystem, "MessageFormat", "XMLMsgContainer");
+                config.Network = XmlConfigReader.GetStringOrDefault(tmpValues, "Network", "TCP");
+                config.Daemon = XmlConfigReader.GetStringOrDefault(tmpValues, "Daemon", "RVD");
+                config.MessageFormat = XmlConfigReader.GetStringOrDefault(tmpValues, "MessageFormat", "XMLMsgContainer");
 
 
-                XmlNode targetSubjectListNode = xmlFileSystem.SelectSingleNode("targetSubjectList");
+                XmlNode targetSubjectListNode = node.SelectSingleNode("targetSubjectList");
                 XmlNodeList targetSubjectNodeList = targetSubjectListNode.SelectNodes("subject");
                 foreach (var targetSubjectNode in targetSubjectNodeList)
                 {
@@ -36,7 +36,7 @@ namespace RvConfigLoaders
                     config.TargetSubjectList.Add(targetSubject);
                 }
 
-                XmlNode listenSubjectListNode = xmlFileSystem.SelectSingleNode("serverSubjectList");
+                XmlNode listenSubjectListNode = node.SelectSingleNode("serverSubjectList");
                 XmlNodeList listenSubjectNodeList = listenSubjectListNode.SelectNodes("subject");
                 foreach (var listenSubjectNode in listenSubjectNodeList)
                 {
