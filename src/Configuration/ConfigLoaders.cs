@@ -377,11 +377,9 @@ namespace ComponentResolution
 
         public T ResolveFirst<T>(params Parameter[] args)
         {
-            bool flag;
             foreach (string className in Components.Keys)
             {
-                flag = Components[className].HasService<T>();
-                if (flag)
+                if (Components[className].HasService<T>())
                 {
                     return Components[className].Resolve<T>(args);
                 }
@@ -394,8 +392,7 @@ namespace ComponentResolution
             List<T> comps = new List<T>();
             foreach (string className in Components.Keys)
             {
-                bool flag = Components[className].HasService<T>();
-                if (flag)
+                if (Components[className].HasService<T>())
                 {
                     comps.Add(Components[className].Resolve<T>(args));
                 }
@@ -403,14 +400,14 @@ namespace ComponentResolution
             return comps;
         }
 
-        public T ResolveKey<T>(string type, params Parameter[] args)
+        public T ResolveKey<T>(string key, params Parameter[] args)
         {
-            string str = type.ToLower();
+            string lowerKey = key.ToLower();
             foreach (string className in Components.Keys)
             {
-                if (Components[className].HasKeyedService<T>(str))
+                if (Components[className].HasKeyedService<T>(lowerKey))
                 {
-                    return Components[className].ResolveKeyed<T>(str, args);
+                    return Components[className].ResolveKeyed<T>(lowerKey, args);
                 }
             }
             return default(T);
@@ -420,8 +417,7 @@ namespace ComponentResolution
         {
             foreach (string className in Components.Keys)
             {
-                bool flag = Components[className].HasServiceType(type);
-                if (flag)
+                if (Components[className].HasServiceType(type))
                 {
                     return Components[className].ResolveType(type, args);
                 }

@@ -36,8 +36,7 @@ namespace ConnectionRegistries
             {
                 try
                 {
-                    var b = connection.Close();
-                    if (b)
+                    if (connection.Close())
                     {
                         this.connectionsDics.Remove(name);
                         ConnectionConfigStore.TryRemoveConfig(name);

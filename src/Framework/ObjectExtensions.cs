@@ -42,7 +42,6 @@ namespace Ralvelix.Auto.Framework
         {
             if (dicObj == null)
                 dicObj = new Dictionary<string, object>();
-            Type tObj = source.GetType();
             PropertyInfo[] pInfos = source.GetType().GetProperties(bindingAttr);
             foreach (PropertyInfo pi in pInfos)
             {

@@ -31,9 +31,8 @@ namespace LogHelpers
 
                 m_logDic.Add(m_aspentLogName, new Ralvelix.Auto.Framework.LogManager.CustomLog(m_aspentLogName, LogLevel));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var str = ex.ToString();
             }
         }
 

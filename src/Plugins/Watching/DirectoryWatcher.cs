@@ -11,7 +11,7 @@ namespace Plugins.Watching
     internal class DirectoryWatcher
     {
         private FileSystemWatcher _fileWatcher;
-        private readonly string _name;
+        private readonly string _directory;
 
         /// <summary>
         /// 实现是文件系统监视的回调操作。
@@ -33,7 +33,7 @@ namespace Plugins.Watching
             {
                 directory = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + @"/bin/", name);
             }
-            this._name = directory;
+            this._directory = directory;
             StartWatching();
         }
 
@@ -42,7 +42,7 @@ namespace Plugins.Watching
         /// </summary>
         public string WatchedDirectory()
         {
-            return _name;
+            return _directory;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Plugins.Watching
             _fileWatcher = new FileSystemWatcher
             {
                 Filter = "*.dll",
-                Path = _name,
+                Path = _directory,
                 IncludeSubdirectories = true,
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite |
                     NotifyFilters.CreationTime,
@@ -65,7 +65,7 @@ namespace Plugins.Watching
 
         private void OnCreated(object sender, FileSystemEventArgs e)
         {
-            string fileName = Path.Combine(_name, e.Name);
+            string fileName = Path.Combine(_directory, e.Name);
             try
             {
                 DispatchFile(fileName);
@@ -82,8 +82,7 @@ namespace Plugins.Watching
         /// <param name="fileName">文件全路径名</param>
         public void DispatchFile(string fileName)
         {
-            var file = fileName;
-            var f = new FileInfo(file);
+            var f = new FileInfo(fileName);
             var fName = f.Name;
             if (f.Extension == ".dll")
             {
@@ -92,11 +91,11 @@ namespace Plugins.Watching
                 {
                     try
                     {
-                        FileCallback(file, name + "_" + 1, name);
+                        FileCallback(fileName, name + "_" + 1, name);
                     }
                     catch (Exception ex)
                     {
-                        LogHelpers.LogRegistry.GetDefaultLog().Error(string.Format("OnFileChanged 方法调用出现错误。 FileName= {0}" ,file), ex);
+                        LogHelpers.LogRegistry.GetDefaultLog().Error(string.Format("OnFileChanged 方法调用出现错误。 FileName= {0}" ,fileName), ex);
                     }
                 }
             }
